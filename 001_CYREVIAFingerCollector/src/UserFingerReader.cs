@@ -1,0 +1,36 @@
+using System;
+using System.Windows.Forms;
+
+namespace CYREVIA.Finger.Collector
+{
+    public partial class UserFingerReader : Form
+    {
+        public int gNumberPractices = 0;
+
+        public UserFingerReader()
+        {
+            InitializeComponent();
+        }
+
+        public bool ResultReadFinger
+        {
+            get { return readerTraining1.ResultReadFinger; }
+        }
+
+        private void UserFingerReader_Load(object sender, EventArgs e)
+        {
+            readerTraining1.WizardMode = true;
+            if (gNumberPractices > 0)
+            {
+                readerTraining1.Practices = gNumberPractices;
+            }
+
+        }
+
+
+        private void readerTraining1_Load(object sender, EventArgs e)
+        {
+
+        }
+    }
+}
