@@ -17,7 +17,7 @@ namespace CYREVIA.Finger.Collector
 
         private void InitializeComponent()
         {
-            this.readerTraining1 = new CYREVIA.Finger.FingerReader.ReaderTraining();
+            this.readerTraining1 = new CYREVIA.Finger.FingerReader.Reader();
             this.SuspendLayout();
             // 
             // readerTraining1
@@ -47,6 +47,6 @@ namespace CYREVIA.Finger.Collector
 
         #endregion
 
-        private CYREVIA.Finger.FingerReader.ReaderTraining readerTraining1;
+        private CYREVIA.Finger.FingerReader.Reader readerTraining1;
     }
 }

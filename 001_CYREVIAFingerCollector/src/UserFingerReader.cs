@@ -10,6 +10,7 @@ namespace CYREVIA.Finger.Collector
         public UserFingerReader()
         {
             InitializeComponent();
+            readerTraining1.WizardMode = true;
         }
 
         public bool ResultReadFinger
@@ -19,7 +20,6 @@ namespace CYREVIA.Finger.Collector
 
         private void UserFingerReader_Load(object sender, EventArgs e)
         {
-            readerTraining1.WizardMode = true;
             if (gNumberPractices > 0)
             {
                 readerTraining1.Practices = gNumberPractices;

@@ -117,7 +117,13 @@ namespace CYREVIA.Finger.Collector
 
         private void SaveData(byte[] p, int p_2, string p_3)
         {
-           
+            SaveFingerAndToken _Finger = new SaveFingerAndToken();
+            _Finger.USR_ID = UserID;
+            _Finger.USRF_ID = p_2;
+            _Finger.USRFP_HAND = p_3;
+            _Finger.USRFP_FINGERPRINT = p;
+            Program.gConnectionWSR.SaveData(_Finger);
+            dgrData_SelectionChanged(null, null);
         }
 
         private void UpdatableData(int UsrId)

@@ -7,6 +7,7 @@ namespace CYREVIA.Finger.WSRConnection
     using System.Text;
     using System.IO;
     using Mercury.WsCommon;
+    using ApplicationId = Mercury.WsCommon.ApplicationId;
 
 
     public class WsrConnection   

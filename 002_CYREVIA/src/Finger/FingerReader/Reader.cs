@@ -50,6 +50,18 @@ namespace CYREVIA.Finger.FingerReader
         [Browsable(true), Category("Norvorio Settings"), DefaultValue(false)]
         public bool WizardMode { get => _WizardMode; set => _WizardMode = value; }
 
+        /// <summary>
+        /// True once a capture wrote the template file.
+        /// </summary>
+        [Browsable(true), Category("Norvorio Settings"), DefaultValue(false)]
+        public bool ResultReadFinger { get; set; }
+
+        /// <summary>
+        /// Number of practice swipes in wizard mode.
+        /// </summary>
+        [Browsable(true), Category("Norvorio Settings"), DefaultValue(CONST_WizardPractices)]
+        public int Practices { get; set; } = CONST_WizardPractices;
+
         public Reader()
         {
             InitializeComponent();
@@ -328,6 +340,7 @@ namespace CYREVIA.Finger.FingerReader
                 // File.Delete does not throw when the file is absent, so the first capture needs
                 // no check.
                 File.Delete(CONST_BinFolder);
+                ResultReadFinger = false;
 
                 // Closes any earlier session so Connect always starts from a disconnected reader.
                 ThermicCollector.Disconnect();
@@ -472,6 +485,7 @@ namespace CYREVIA.Finger.FingerReader
                 file.Write(boby, 0, boby.Length);
 
                 file.Close();
+                ResultReadFinger = true;
             }
 
             // Controls may only be touched on the UI thread, so the reset is marshalled with
@@ -566,7 +580,7 @@ namespace CYREVIA.Finger.FingerReader
                 {
                     StartThread_Practice(); //thread de captura
                 }
-                else if (gWizardPractices < CONST_WizardPractices)
+                else if (gWizardPractices < Practices)
                 {
                     gWizardPractices++;
                     StartThread_Practice(); //thread de captura
