@@ -276,7 +276,7 @@ namespace CYREVIA.Finger.WSRConnection
                 _Token.UserName = _Fingers.Token.Usr_login;
                 _Token.PasswWord = _Fingers.Token.Usr_Password;
                 _Token.US_ID = _Fingers.Token.US_ID;
-                return _Result;
+                return _Fingers;
             }
             else
                 return _Result;
