@@ -8,4 +8,5 @@ mono stubs/WsrServer/bin/Debug/net48/WsrServer.exe 8731 &
 trap 'kill $!' EXIT
 sleep 2
 export MONO_IOMAP=all
+export THERMIC_READING=${THERMIC_READING:-$PWD/stubs/thermic/reading.raw}
 mono 001_CYREVIAFingerCollector/bin/Debug/net48/CYREVIA.Finger.Collector.exe

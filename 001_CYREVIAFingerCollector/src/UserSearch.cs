@@ -184,7 +184,7 @@ namespace CYREVIA.Finger.Collector
                 btnWriteFinger.Enabled = false;
                 return;
             }
-            if (dgrData.SelectedRows == null)
+            if (dgrData.CurrentRow == null)
             {
                 btnReadFinger.Enabled = false;
                 btnWriteFinger.Enabled = false;

@@ -182,8 +182,9 @@ namespace CYREVIA.Finger.FingerReader
             ControlsState_Practice(false);
             // Swaps the practice tab for the capture tab. Stop_Capture swaps them back in wizard
             // mode.
-            tabMain.TabPages.Remove(tbpPractice);
             tabMain.TabPages.Add(tbpCapture);
+            tabMain.SelectedTab = tbpCapture;
+            tabMain.TabPages.Remove(tbpPractice);
             ControlsState_Capture(true);
             lblInfo.Text = "Escolha o dedo que será analisado.";
         }
@@ -454,8 +455,9 @@ namespace CYREVIA.Finger.FingerReader
             // round.
             if (_WizardMode)
             {
-                WizardModePrepare();
                 tabMain.TabPages.Add(tbpPractice);
+                tabMain.SelectedTab = tbpPractice;
+                WizardModePrepare();
             }
         }
 
@@ -524,7 +526,7 @@ namespace CYREVIA.Finger.FingerReader
                 // GDI+ rounds 8bpp rows up to a multiple of 4 bytes. Since 148 is already a
                 // multiple of 4, the stride equals the width and one contiguous copy lines up. Any
                 // other width would shift every row.
-                Bitmap newImageResult = new Bitmap(CONST_LowResImageSize.Width, CONST_LowResImageSize.Height, 1, PixelFormat.Format8bppIndexed, IntPtr.Zero);
+                Bitmap newImageResult = new Bitmap(CONST_LowResImageSize.Width, CONST_LowResImageSize.Height, CONST_LowResImageSize.Width, PixelFormat.Format8bppIndexed, IntPtr.Zero);
                 Rectangle bmpSize = new Rectangle(0, 0, newImageResult.Width, newImageResult.Height);
                 BitmapData bmpData = newImageResult.LockBits(bmpSize, ImageLockMode.ReadWrite, newImageResult.PixelFormat);
                 IntPtr ptr = bmpData.Scan0;
