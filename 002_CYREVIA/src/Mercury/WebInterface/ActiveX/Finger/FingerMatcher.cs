@@ -279,6 +279,9 @@ public class FingerMatcher : System.Windows.Forms.UserControl , iFingerReader,iF
 				if(this.FingersMatch){
 					lblResult.Text = "Digitais combinam.";
 					lblResult.ForeColor = System.Drawing.Color.Green;
+					NITGEN.SDK.NBioBSP.NBioAPI.Export.EXPORT_DATA expData;
+					exp.NBioBSPToFDx(CapturedFirs, out expData, (NITGEN.SDK.NBioBSP.NBioAPI.Type.MINCONV_DATA_TYPE)6);
+					gResult = expData.FingerData[0].Template[0].Data;
 				}else{
 					// On a mismatch the capture is cleared, so Valor returns an empty string.
 					this.ResetCaptures();
