@@ -60,8 +60,9 @@ namespace CYREVIA.Finger.WSRConnection
 
         public int LoginExist(string pUserName, string pPassword)
         {
-            string _operationUri = string.Format("Security/Security.svc/Login/{0}/{1}", Uri.EscapeDataString(pUserName), Uri.EscapeDataString(pPassword));
-            byte[] _buffer = DownloadData(_operationUri);
+            MemoryStream _Credentials = new MemoryStream();
+            new DataContractJsonSerializer(typeof(TokenDefs)).WriteObject(_Credentials, new TokenDefs { UserName = pUserName, PasswWord = pPassword });
+            byte[] _buffer = UploadData(_Credentials.ToArray(), "Security/Security.svc/Login");
             System.Runtime.Serialization.Json.DataContractJsonSerializer loginDefs = new DataContractJsonSerializer(typeof(LoginDefs));
             MemoryStream stream = new MemoryStream(_buffer);
             var _LoginDefs = (LoginDefs)loginDefs.ReadObject(stream);
@@ -80,8 +81,9 @@ namespace CYREVIA.Finger.WSRConnection
 
         public bool Login(string pUserName, string pPassword)
         {
-            string _operationUri = string.Format("Security/Security.svc/Login/{0}/{1}", Uri.EscapeDataString(pUserName), Uri.EscapeDataString(pPassword));
-            byte[] _buffer = DownloadData(_operationUri);
+            MemoryStream _Credentials = new MemoryStream();
+            new DataContractJsonSerializer(typeof(TokenDefs)).WriteObject(_Credentials, new TokenDefs { UserName = pUserName, PasswWord = pPassword });
+            byte[] _buffer = UploadData(_Credentials.ToArray(), "Security/Security.svc/Login");
             DataContractJsonSerializer loginDefs = new DataContractJsonSerializer(typeof(LoginDefs));
             MemoryStream stream = new MemoryStream(_buffer);
             var _LoginDefs = (LoginDefs)loginDefs.ReadObject(stream);

@@ -120,9 +120,10 @@ namespace WsrServer
             object _Result;
             lock (gSeed)
             {
-                if (_Parts.Length == 5 && string.Join("/", _Parts, 0, 3) == "Security/Security.svc/Login")
+                if (string.Join("/", _Parts) == "Security/Security.svc/Login")
                 {
-                    _Result = Login(_Parts[3], _Parts[4]);
+                    TokenDefs _Credentials = Read<TokenDefs>(pRequest.InputStream);
+                    _Result = Login(_Credentials.UserName, _Credentials.PasswWord);
                 }
                 else
                 {
