@@ -97,6 +97,11 @@ namespace Security.Tests
             Assert.Null(_Search.ToMatchData);
             Select(_Search, 101);
             Assert.Equal("Digital Nao Cadastrada / ", Status(_Search));
+
+            string _Shown = null;
+            Ui.OnModal(f => { _Shown = Ui.Get<Label>(f, "lblUser").Text; f.Close(); });
+            Ui.Click(_Search, "btnReadFinger_Click");
+            Assert.Equal("101 - ANA MARIA SOUZA", _Shown);
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace CYREVIA.Finger.Collector
                         btnTreinarFinger.Enabled = false;
                     this.dgrData.DataSource = dt;
                 }
-                catch (System.Exception)
+                catch (System.Exception ex) when (ex is FormatException || ex is OverflowException)
                 {
                     lbErro.Text = "Pesquisa por Código de Usuário deve conter somente Números";
                     lbErro.Visible = true;
@@ -142,7 +142,7 @@ namespace CYREVIA.Finger.Collector
 
             using (var idQuery = new FrmSave())
             {
-                idQuery.SetUserName(dgrData.SelectedColumns[1].ToString(), Convert.ToDecimal(dgrData.SelectedColumns[0]));
+                idQuery.SetUserName(dgrData.SelectedRows[0].Cells[1].Value.ToString(), Convert.ToDecimal(dgrData.SelectedRows[0].Cells[0].Value));
                 idQuery.ShowDialog(this);
                 idQuery.Dispose();
             }
