@@ -71,19 +71,43 @@ namespace Security.Tests
                 Assert.Equal(new[] { "Treino" }, _Tabs.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
 
                 Ui.Click(_Reader, "btnStart_Practice_Click");
-                Ui.Until(() => Ui.Get<Button>(_Reader, "btnContinue").Visible);
-                Assert.Equal(2, Ui.Get<TableLayoutPanel>(_Reader, "tlpFingers").Controls.Count);
+                Ui.Until(() => Ui.Get<Button>(_Reader, "btnContinue").Visible && !Ui.Get<System.Threading.Thread>(_Reader, "gThreadRead").IsAlive);
+                var _Images = Ui.Get<TableLayoutPanel>(_Reader, "tlpFingers").Controls;
+                Assert.Equal(2, _Images.Count);
                 Assert.Equal("Treino completo.", Ui.Get<Label>(_Reader, "lblInfo").Text);
+                // The image shows the sensor's grey levels.
+                Assert.InRange(((System.Drawing.Bitmap)((PictureBox)_Images[0]).Image).GetPixel(10, 20).R - File.ReadAllBytes(gReading)[20 * 148 + 10], -1, 1);
 
                 Ui.Click(_Reader, "btnContinue_Click");
                 Assert.Equal(new[] { "Captura" }, _Tabs.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
-                var _Finger = Ui.Get<RadioButton>(_Reader, "radioButton4");
-                Ui.Call(_Reader, "ptbHands_MouseDown", null, new MouseEventArgs(MouseButtons.Left, 1, _Finger.Left + 5, _Finger.Top + 5, 0));
+                // A click inside the left edge of the circle drawn over the hands picture.
+                var _Hands = Ui.Get<PictureBox>(_Reader, "ptbHands");
+                var _Page = Ui.Get<TabPage>(_Reader, "tbpCapture");
+                var _Circle = _Hands.PointToClient(_Page.PointToScreen(Ui.Get<RadioButton>(_Reader, "radioButton4").Location));
+                Ui.Call(_Reader, "ptbHands_MouseDown", null, new MouseEventArgs(MouseButtons.Left, 1, _Circle.X + 2, _Circle.Y + 15, 0));
                 Assert.True(Ui.Get<Button>(_Reader, "btnStart_Capture").Enabled);
 
                 Ui.Click(_Reader, "btnStart_Capture_Click");
+                // Another finger picked while the capture runs does not enable a second start.
+                _Circle = _Hands.PointToClient(_Page.PointToScreen(Ui.Get<RadioButton>(_Reader, "radioButton3").Location));
+                Ui.Call(_Reader, "ptbHands_MouseDown", null, new MouseEventArgs(MouseButtons.Left, 1, _Circle.X + 15, _Circle.Y + 15, 0));
+                Assert.False(Ui.Get<Button>(_Reader, "btnStart_Capture").Enabled);
                 Ui.Until(() => _Dialog.ResultReadFinger);
                 Assert.Equal(ThermicCollector.ExtractTemplate(ThermicCollector.EnrollUser(10)), File.ReadAllBytes(gFingerFile));
+            }
+        }
+
+        [Fact]
+        public void WizardPracticeReadErrorEndsTheRun()
+        {
+            using (var _Dialog = new UserFingerReader())
+            {
+                _Dialog.Show();
+                var _Reader = Ui.Get<Reader>(_Dialog, "readerTraining1");
+                Ui.Click(_Reader, "btnStart_Practice_Click");
+                File.Delete(gReading);
+                Ui.Until(() => Ui.Get<Button>(_Reader, "btnStart_Practice").Enabled, 10);
+                Assert.Empty(Ui.Get<TableLayoutPanel>(_Reader, "tlpFingers").Controls);
             }
         }
 

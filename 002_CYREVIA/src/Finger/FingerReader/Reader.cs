@@ -125,6 +125,7 @@ namespace CYREVIA.Finger.FingerReader
                     }
                 }
             }
+            yellowPenAlpha.Dispose();
         }
 
         private void ptbHands_MouseDown(object sender, MouseEventArgs e)
@@ -137,10 +138,13 @@ namespace CYREVIA.Finger.FingerReader
                 {
                     if (ctl.GetType() == typeof(RadioButton))
                     {
-                        var radioRectangle = new RectangleF(ctl.Left, ctl.Top, CONST_RadioButton_Size, CONST_RadioButton_Size);
+                        // Same translation as ptbHands_Paint, so the hit test matches the drawn circle.
+                        var radioTranslatedPoint = ptbHands.PointToClient(tbpCapture.PointToScreen(ctl.Location));
+                        var radioRectangle = new RectangleF(radioTranslatedPoint.X, radioTranslatedPoint.Y, CONST_RadioButton_Size, CONST_RadioButton_Size);
                         if (radioRectangle.Contains(e.X, e.Y))
                         {
-                            btnStart_Capture.Enabled = true;
+                            // A capture already running keeps Start disabled until it ends.
+                            btnStart_Capture.Enabled = gThreadRead == null || !gThreadRead.IsAlive;
                             if (!((RadioButton)ctl).Checked)
                             {
                                 ((RadioButton)ctl).Checked = !((RadioButton)ctl).Checked;
@@ -265,7 +269,7 @@ namespace CYREVIA.Finger.FingerReader
                 }
                 else if (txtHandler.Text == EI_BAD_QUALITY_SWIPE_TRY_AGAIN)
                 {
-                    lblInfo.Text = "Digital muito pequena, passe o dedo com mais pressão sobre o sensor.";
+                    lblInfo.Text = "Digital com qualidade ruim, passe novamente.";
                     lblInfo.ForeColor = Color.DarkRed;
                 }
                 else if (txtHandler.Text == EI_BadQualityTryAgain)
@@ -499,7 +503,7 @@ namespace CYREVIA.Finger.FingerReader
         private void ReadFinger_Practice()
         {
             // GetImage writes the raw image to CONST_ImagePath. CreateImage reads it on the UI
-            // thread. On failure CreateImage adds nothing and starts no further read.
+            // thread. On failure CreateImage adds nothing, starts no further read and ends the run.
             var Handler = ThermicCollector.GetImage(CONST_ImagePath);
             if (!Handler.StartsWith("ERROR"))
             {
@@ -532,12 +536,16 @@ namespace CYREVIA.Finger.FingerReader
                 IntPtr ptr = bmpData.Scan0;
                 Marshal.Copy(ImageBuffer, 0, ptr, ImageBuffer.Length);
                 newImageResult.UnlockBits(bmpData);
+                // A grey palette, so each byte shows as the sensor's grey level.
+                ColorPalette palette = newImageResult.Palette;
+                for (int i = 0; i < 256; i++) palette.Entries[i] = Color.FromArgb(i, i, i);
+                newImageResult.Palette = palette;
                 // Make a new Bitmap with requested format
 
                 Bitmap tempBmp = new Bitmap(CONST_LowResImageSize.Width, CONST_LowResImageSize.Height);
                 // Standard luminance weights: every output channel becomes 0.3R + 0.59G + 0.11B of
-                // the palette color, so the result is gray whatever the indexed palette holds. For
-                // example, (255, 0, 0) gives about 76 in each channel.
+                // the palette color, so a grey entry keeps its level. For example, (255, 0, 0)
+                // would give about 76 in each channel.
                 float[][] ptsArray = {
                     new float[] {0.3f, 0.3f, 0.3f, 0, 0},
                     new float[] {0.59f, 0.59f, 0.59f, 0, 0},
@@ -550,7 +558,7 @@ namespace CYREVIA.Finger.FingerReader
                 imgAttributes.SetColorMatrix(clrMatrix);
 
                 // Draw source image to the new Bitmap using the new PixelFormat.
-                Graphics.FromImage(tempBmp).DrawImage(
+                using (Graphics graphics = Graphics.FromImage(tempBmp)) graphics.DrawImage(
                     newImageResult,
                     bmpSize,
                     0,
@@ -559,6 +567,8 @@ namespace CYREVIA.Finger.FingerReader
                     CONST_LowResImageSize.Height,
                     GraphicsUnit.Pixel,
                     imgAttributes);
+                newImageResult.Dispose();
+                imgAttributes.Dispose();
 
                 bmpFingerPrint = new PictureBox
                 {
@@ -592,6 +602,10 @@ namespace CYREVIA.Finger.FingerReader
                     lblInfo.Text = "Treino completo.";
                     btnContinue.Visible = true;
                 }
+            }
+            else
+            {
+                ControlsState_Practice(false);
             }
         }
 
