@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using CYREVIA.Finger.FingerReader;
 using Xunit;
 
@@ -60,6 +61,7 @@ namespace Security.Tests
             Assert.Equal(0x12345678u, _Data.CardSnr);
             Assert.Equal(1, _Data.AppQty);
             Assert.Equal(10, _Data.AppList[0].AppID);
+            Assert.Throws<ExternalException>(() => FingerControl.LoadCard(0x87654321, _Tag, 1));
             Assert.True(FingerControl.CloseCommunication());
         }
 
@@ -70,6 +72,7 @@ namespace Security.Tests
             Assert.True(FingerControl.OpenCommunication(1, 115200, 0, null, null, 1, 2, 3));
             Assert.False(FingerControl.DetectCard(out uint _Serial, out byte _Tag));
             Assert.Equal(0u, _Serial);
+            Assert.Throws<ExternalException>(() => FingerControl.LoadCard(0x12345678, 0x20, 1));
         }
 
         [Fact]

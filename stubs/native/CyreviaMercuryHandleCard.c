@@ -69,7 +69,7 @@ int MCrd_DetectCard(unsigned int *serialNumber, unsigned char *tagByte)
 int MCrd_ReadSimpleCard(unsigned int *serialNumber, unsigned char tagByte, unsigned char versionDataCard, void *dataCard)
 {
     if (!LoadCard()) return ERR_NO_CARD;
-    *serialNumber = Serial();
+    if (*serialNumber != Serial()) return ERR_WRONG_CARD;
     memcpy(dataCard, gCard + 5, CARD_DATA_SIZE);
     return 0;
 }

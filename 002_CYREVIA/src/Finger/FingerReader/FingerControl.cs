@@ -235,7 +235,8 @@ namespace CYREVIA.Finger.FingerReader
             CYREVIAMercuryHandleCardDll.TMCrdDataCardSimple _mCrdDataCardSimple = new CYREVIAMercuryHandleCardDll.TMCrdDataCardSimple();
             try
             {
-                // The result carries no success flag, so callers get only the structure contents.
+                // The result carries no success flag; a failed read throws an ExternalException
+                // with the native code.
                 _mCrdDataCardSimple = CYREVIAMercuryHandleCardDll.LoadCard(pSerialNumber, pTagType, pVersionDataCard);
 
                 return _mCrdDataCardSimple;

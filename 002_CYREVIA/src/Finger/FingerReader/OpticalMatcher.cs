@@ -12,7 +12,8 @@ namespace CYREVIA.Finger.FingerReader
     {
         /// <summary>
         /// Write-only. Converts the template bytes into the FIR that FingersMatch compares against.
-        /// Conversion errors are shown in message boxes and are not passed to the caller.
+        /// Conversion errors are shown in message boxes and clear the template, so no later reading
+        /// matches an earlier one.
         /// </summary>
         public byte[] FingerToCompare { set { this.setToCompare(value); } }
         /// <summary>
@@ -137,6 +138,7 @@ namespace CYREVIA.Finger.FingerReader
             }
             catch (Exception ex)
             {
+                this.gBaseToCompare = null;
                 MessageBox.Show(ex.Message);
                 MessageBox.Show(ex.StackTrace);
             }

@@ -229,6 +229,7 @@ namespace CYREVIA.Finger.FingerReader.DataObject
                
 
                 iRes = MCrd_LoadTemplateSettings(ptrPath);
+                Marshal.FreeHGlobal(ptrPath);
 
             }
             catch (Exception ex)
@@ -300,6 +301,7 @@ namespace CYREVIA.Finger.FingerReader.DataObject
                             pFlagAttributes, ptrPtrBiodata);
                     }
                 }
+                Marshal.FreeHGlobal(ptrBiodata);
 
 
             }
@@ -335,6 +337,7 @@ namespace CYREVIA.Finger.FingerReader.DataObject
                 pFlagAttributes);
                 pPtrBiodata =
                     (TCrdBiometricData) Marshal.PtrToStructure(ptrBiodata, typeof (TCrdBiometricData));
+                Marshal.FreeHGlobal(ptrBiodata);
 
                 pBioType = pPtrBiodata.BioType;
                 pQtyFinger = pPtrBiodata.QtyFinger;
@@ -375,17 +378,19 @@ namespace CYREVIA.Finger.FingerReader.DataObject
                 ptrBiodata = Marshal.AllocHGlobal(intLengthBioData);
 
                 Marshal.StructureToPtr(pmMCrdDataCardSimple , ptrBiodata, true);
-                int intLen =Marshal.SizeOf(pSerialNumber);
+                int iRes;
                 unsafe
                 {
-                    uint * p = stackalloc uint[intLen];
-                    MCrd_ReadSimpleCard(p, pTagType, pVersionDataCard, ptrBiodata);
+                    iRes = MCrd_ReadSimpleCard(&pSerialNumber, pTagType, pVersionDataCard, ptrBiodata);
 
                 }
 
                 pmMCrdDataCardSimple =
                      (TMCrdDataCardSimple)Marshal.PtrToStructure(ptrBiodata,
                         typeof(TMCrdDataCardSimple));
+                Marshal.FreeHGlobal(ptrBiodata);
+                // A failed read has no card data to give, so the native code is thrown.
+                if (iRes != 0) throw new ExternalException("MCrd_ReadSimpleCard", iRes);
 
               _mCrdDataCardSimple = pmMCrdDataCardSimple;
             }

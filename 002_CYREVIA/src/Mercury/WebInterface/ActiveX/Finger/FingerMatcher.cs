@@ -41,8 +41,8 @@ public class FingerMatcher : System.Windows.Forms.UserControl , iFingerReader,iF
 					byte[] inbase64 = null;
 					NITGEN.SDK.NBioBSP.NBioAPI.Type.HFIR hFIR ;
 					
-					// Invalid base64 throws before the stored print is replaced, so the previous
-					// reference print stays in use.
+					// Invalid base64 throws, and the catch clears the stored print, so no later match
+					// runs against the previous reference print.
 					inbase64 = Convert.FromBase64String(value);
 					// Needs Device, which exists only after Load; setting this earlier throws here
 					// and ends in the message boxes below.
@@ -51,6 +51,7 @@ public class FingerMatcher : System.Windows.Forms.UserControl , iFingerReader,iF
 					Device.GetFIRFromHandle(hFIR, out gBase_Value_ToCompare, NITGEN.SDK.NBioBSP.NBioAPI.Type.FIR_FORMAT.STANDARD);
 
 				}catch (Exception ex){
+					gBase_Value_ToCompare = null;
 					System.Windows.Forms.MessageBox.Show(ex.Message);
 					System.Windows.Forms.MessageBox.Show(ex.StackTrace);
 				}
