@@ -85,6 +85,15 @@ namespace Security.Tests
             {
                 Assert.Equal(gFinger1.Pixels, FingerImage.FromBitmap(_Bitmap).Pixels);
             }
+            // A colour bitmap whose rows are padded to the stride.
+            using (var _Colour = new Bitmap(101, 3, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            {
+                for (int i = 0; i < 303; i++) _Colour.SetPixel(i % 101, i / 101, Color.FromArgb(i % 101, i % 101, i % 101));
+                Assert.Equal(Enumerable.Range(0, 303).Select(i => (byte)(i % 101)).ToArray(), FingerImage.FromBitmap(_Colour).Pixels);
+            }
+            // A clone keeps the scanner details that it was never asked for.
+            gFinger1.ScannerInfo = new FingerScannerInfo { TypeID = 5 };
+            Assert.Equal(5, ((FingerImage)((FingerImage)gFinger1.Clone()).Clone()).ScannerInfo.TypeID);
             Assert.Equal(FingerError.InvalidFormat, ErrorOf(() => gFinger1.ToBuffer(FingerImageFormat.PNG)));
             Assert.Equal(FingerError.InvalidFormat, ErrorOf(() => FingerImage.FromBuffer(new byte[] { 1, 2, 3 }, FingerImageFormat.Unknown)));
             _Raw.Dispose();
@@ -153,6 +162,8 @@ namespace Security.Tests
         {
             var _Template = gFinger1.CreateTemplate();
             _Template.Position = FingerPosition.RightIndex;
+            _Template.ScannerInfo = new FingerScannerInfo { TypeID = 5 };
+            Assert.Equal(5, ((FingerTemplate)((FingerTemplate)_Template.Clone()).Clone()).ScannerInfo.TypeID);
             byte[] _Iso = _Template.ToBuffer(FingerTemplateFormat.Iso19794);
             var _Copy = FingerTemplate.FromBuffer(_Iso, (uint)_Iso.Length, FingerTemplateFormat.Iso19794);
             Assert.Equal(_Template.Minutiae, _Copy.Minutiae);

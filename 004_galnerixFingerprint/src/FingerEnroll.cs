@@ -81,6 +81,9 @@ namespace galnerix.Fingerprint
 		private FingerImageRecord _finalImageRecord = null;
 		private bool _finalTemplateRecordOK;
 		private bool _finalImageRecordOK;
+		// The maximum counts that the cached records were built with.
+		private int _finalTemplateRecordMax;
+		private int _finalImageRecordMax;
 
 		/// <summary>
 		/// Creates a FingerEnroll object.
@@ -122,6 +125,14 @@ namespace galnerix.Fingerprint
 				id3FingerEnroll_Dispose(_handle);
 				this._handle = IntPtr.Zero;
 				_disposed = true;
+				// The cached outputs are this object's too, so they go with it.
+				if (disposing)
+				{
+					for (int i = 0; _finalTemplates != null && i < _finalTemplates.Count; i++) _finalTemplates[i].Dispose();
+					for (int i = 0; _finalImages != null && i < _finalImages.Count; i++) _finalImages[i].Dispose();
+					if (_finalTemplateRecord != null) _finalTemplateRecord.Dispose();
+					if (_finalImageRecord != null) _finalImageRecord.Dispose();
+				}
 			}
 		}
 
@@ -332,9 +343,8 @@ namespace galnerix.Fingerprint
 		{
 			if (_disposed) throw new ObjectDisposedException(GetType().ToString());
 
-			// The cache ignores maxTemplateCount. A later call with a different limit returns the
-			// record built with the earlier limit until an Add invalidates it.
-			if (!_finalTemplateRecordOK)
+			// The cache holds until an Add invalidates it or a call asks for another limit.
+			if (!_finalTemplateRecordOK || _finalTemplateRecordMax != maxTemplateCount)
 			{
 				if (_finalTemplateRecord != null)
 				{
@@ -351,6 +361,7 @@ namespace galnerix.Fingerprint
 				if (ret != 0) throw new FingerException(ret);
 				_finalTemplateRecord = new FingerTemplateRecord(hrecord,true);
 				_finalTemplateRecordOK = true;
+				_finalTemplateRecordMax = maxTemplateCount;
 			}
 			return _finalTemplateRecord;
 		}
@@ -372,8 +383,8 @@ namespace galnerix.Fingerprint
 		{
 			if (_disposed) throw new ObjectDisposedException(GetType().ToString());
 
-			// As in GetTemplateRecord, the cached record is reused regardless of maxImageCount.
-			if (!_finalImageRecordOK)
+			// As in GetTemplateRecord, the cached record is reused only for the same maxImageCount.
+			if (!_finalImageRecordOK || _finalImageRecordMax != maxImageCount)
 			{
 				if (_finalImageRecord != null)
 				{
@@ -386,6 +397,7 @@ namespace galnerix.Fingerprint
 				if (ret != 0) throw new FingerException(ret);
 				_finalImageRecord = new FingerImageRecord(hrecord, true);
 				_finalImageRecordOK = true;
+				_finalImageRecordMax = maxImageCount;
 			}
 			return _finalImageRecord;
 		}

@@ -581,6 +581,7 @@ namespace galnerix.Fingerprint
 				// Stored as the cached object; UpdateScannerInfo sends from whatever object is
 				// cached at the time.
 				_captureDevice = value;
+				_captureDeviceDefined = true;
 			}
 		}		
 
@@ -596,8 +597,7 @@ namespace galnerix.Fingerprint
 		/// </summary>
 		public FingerImage()
 		{
-			// Starts with an empty info object so _captureDevice is never null when
-			// UpdateScannerInfo reads it.
+			// Starts with an empty info object so _captureDevice is never null.
 			_captureDevice = new FingerScannerInfo();
 			_captureDeviceDefined = false;
 			
@@ -668,7 +668,12 @@ namespace galnerix.Fingerprint
 		internal void UpdateScannerInfo()
 		{
 			// No disposed check here; Clone, Save and ToBuffer make it before calling. Only TypeID
-			// and CertificationCode reach the native image.
+			// and CertificationCode reach the native image, and only once ScannerInfo was read or
+			// set: until then the native image keeps the details it carries.
+			if (!_captureDeviceDefined)
+			{
+				return;
+			}
 			_ScannerInfoStruct scannerInfo = _captureDevice.ToScannerInfoStruct();
 
 			int rc = id3FingerImage_SetScannerInfo(_handle, ref scannerInfo);

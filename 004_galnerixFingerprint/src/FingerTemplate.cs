@@ -302,9 +302,10 @@ namespace galnerix.Fingerprint {
             _ScannerInfoStruct scannerInfoStruct = value.ToScannerInfoStruct();
             int _Result = id3FingerTemplate_SetScannerInfo(_handle, ref scannerInfoStruct);
             if (_Result != 0) throw new FingerException(_Result);
-            // The cache takes the new value only after the native write succeeds. A later read
-            // that finds the flag still false loads this same value back from the template.
+            // The cache takes the new value only after the native write succeeds, and later reads
+            // return this same object.
             _captureDevice = value;
+            _captureDeviceDefined = true;
          }
       }
 
@@ -363,11 +364,12 @@ namespace galnerix.Fingerprint {
       }
 
       /// <summary>
-      /// Writes _captureDevice into the native template whether or not the cache was ever loaded.
-      /// Before the first ScannerInfo read or write, that is the default instance built by the
-      /// constructor. Callers check for disposal first.
+      /// Writes _captureDevice into the native template once the cache was loaded or set. Before
+      /// the first ScannerInfo read or write, the template keeps its own. Callers check for
+      /// disposal first.
       /// </summary>
       internal void UpdateScannerInfo() {
+         if (!_captureDeviceDefined) return;
          _ScannerInfoStruct scannerInfoStruct = _captureDevice.ToScannerInfoStruct();
          int _Result = id3FingerTemplate_SetScannerInfo(_handle, ref scannerInfoStruct);
          if (_Result != 0) throw new FingerException(_Result);

@@ -168,6 +168,10 @@ namespace galnerix.Fingerprint
                 ptr += deltaStride;
             }
             dataBitmap.UnlockBits(bitmapData);
+            if (dataBitmap != bitmap)
+            {
+                dataBitmap.Dispose();
+            }
         }
         #region Disposal
         /// <summary>
@@ -218,6 +222,7 @@ namespace galnerix.Fingerprint
             // metafile.
             Bitmap b = (Bitmap)Bitmap.FromFile(imagePath);
             GreyscaleImage image = new GreyscaleImage(b);
+            b.Dispose();
             return image;
 
         }
@@ -231,6 +236,7 @@ namespace galnerix.Fingerprint
             // With no format given, an in-memory bitmap is saved as PNG whatever the file
             // extension is.
             b.Save(filename);
+            b.Dispose();
         }
         /// <summary>
         /// Gets the .NET Bitmap from the image.
@@ -354,14 +360,15 @@ namespace galnerix.Fingerprint
                 switch (Bmp.PixelFormat)
                 {
                     case PixelFormat.Format24bppRgb:
-                        data = new byte[Bmp.Width * Bmp.Height * 3];    //there are 3 bytes in each pixel
+                        data = new byte[sourceImage.Stride * Bmp.Height];    //there are 3 bytes in each pixel, rows padded to the stride
                         System.Runtime.InteropServices.Marshal.Copy(sourceImage.Scan0, data, 0, data.Length);
                         for (int i = 0; i < bitmapData.Length; i++)
                         {
                             // Plain mean of the three colour bytes, so their order in memory does
                             // not matter. The sum is an int of at most 765 and the division
                             // truncates, for example (255+255+254)/3 = 254.
-                            bitmapData[i] = (byte)(((int)(data[i * 3] + data[i * 3 + 1] + data[i * 3 + 2])) / 3);
+                            int p = (i / Bmp.Width) * sourceImage.Stride + (i % Bmp.Width) * 3;
+                            bitmapData[i] = (byte)(((int)(data[p] + data[p + 1] + data[p + 2])) / 3);
                         }
                         converted = true;
                         break;
@@ -396,7 +403,9 @@ namespace galnerix.Fingerprint
                     BitmapData targetImage =
                         newBitmap.LockBits(new Rectangle(0, 0, newBitmap.Width, newBitmap.Height),
                         ImageLockMode.WriteOnly, newBitmap.PixelFormat);
-                    System.Runtime.InteropServices.Marshal.Copy(bitmapData, 0, targetImage.Scan0, bitmapData.Length);
+                    // One row at a time, since the 8bpp rows are padded to the stride too.
+                    for (int y = 0; y < newBitmap.Height; y++)
+                        System.Runtime.InteropServices.Marshal.Copy(bitmapData, y * newBitmap.Width, targetImage.Scan0 + y * targetImage.Stride, newBitmap.Width);
                     newBitmap.UnlockBits(targetImage);
                     SetGrayscalePalette(newBitmap);
                     Bmp = newBitmap;
