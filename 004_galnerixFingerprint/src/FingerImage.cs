@@ -12,7 +12,7 @@ namespace galnerix.Fingerprint
 	{
 		/// <summary>
 		/// Managed cache of the image's scanner details; _captureDeviceDefined records whether it
-		/// was filled from the native image.
+		/// was filled from the native image or set.
 		/// </summary>
 		private bool _disposed = false;
 		private FingerScannerInfo _captureDevice;

@@ -10,8 +10,8 @@ namespace galnerix.Fingerprint {
    public class FingerTemplate : IDisposable, ICloneable {
       private bool _disposed;
       /// <summary>
-      /// Cached scanner info. UpdateScannerInfo writes this back into the native template before
-      /// Clone, Save and both exports.
+      /// Cached scanner info. Once loaded or set, UpdateScannerInfo writes this back into the
+      /// native template before Clone, Save and both exports.
       /// </summary>
       private FingerScannerInfo _captureDevice;
       /// <summary>
