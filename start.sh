@@ -9,4 +9,4 @@ trap 'kill $!' EXIT
 sleep 2
 export MONO_IOMAP=all
 export THERMIC_READING=${THERMIC_READING:-$PWD/stubs/thermic/reading.raw}
-mono 001_CYREVIAFingerCollector/bin/Debug/net48/CYREVIA.Finger.Collector.exe
+mono CYREVIA.Finger.Collector/bin/Debug/net48/CYREVIA.Finger.Collector.exe
