@@ -115,8 +115,8 @@ namespace CYREVIA.Finger.WSRConnection
                 MemoryStream stream = new MemoryStream();
                 ReqToken.WriteObject(stream, _Token );
                 byte[] _Buffer = UploadData(stream.ToArray(), "FingerPrint/WsFingerPrint.svc/GetContingency");
-                MemoryStream streamHidden = new MemoryStream(_Buffer);
-                var _Contingencies = (RequestContingencyDefs)Req.ReadObject(streamHidden);
+                MemoryStream streamResponse = new MemoryStream(_Buffer);
+                var _Contingencies = (RequestContingencyDefs)Req.ReadObject(streamResponse);
                 if (_Contingencies.Token.Status == "OK")
                 {
                     _Token.Token = _Contingencies.Token.Token;
@@ -150,8 +150,8 @@ namespace CYREVIA.Finger.WSRConnection
             _Pt.User = pUser;
             ReqTokenUser.WriteObject(stream, _Pt);
             byte[] _Buffer = UploadData(stream.ToArray(), "User/WsUsers.svc/Find");
-            MemoryStream streamHidden = new MemoryStream(_Buffer);
-            var _UserFind = (RequestUserList)Req.ReadObject(streamHidden);
+            MemoryStream streamResponse = new MemoryStream(_Buffer);
+            var _UserFind = (RequestUserList)Req.ReadObject(streamResponse);
             if (_UserFind.Token.Status == "OK")
             {
                 _Token.Token = _UserFind.Token.Token;
@@ -180,15 +180,12 @@ namespace CYREVIA.Finger.WSRConnection
             MemoryStream stream = new MemoryStream();
             TokenAndUsr_ID _Pt = new TokenAndUsr_ID();
             _Pt.Token = _Token;
-            _Pt.USR_ID = Convert.ToInt32(pUser_id);
+            _Pt.USR_ID = pUser_id;
             ReqTokenUser.WriteObject(stream, _Pt);
-            WebClient _Webclient = new System.Net.WebClient();
-            _Webclient.Headers["Content-type"] = "application/json";
-            _Webclient.Encoding = System.Text.Encoding.UTF8;
             
             byte[] _Buffer = UploadData(stream.ToArray(), "FingerPrint/WsFingerPrint.svc/GetFingers");
-            MemoryStream streamHidden = new MemoryStream(_Buffer);
-            var _Fingers = (RequestFingers)Req.ReadObject(streamHidden);
+            MemoryStream streamResponse = new MemoryStream(_Buffer);
+            var _Fingers = (RequestFingers)Req.ReadObject(streamResponse);
 
             if (_Fingers.Token.Status == "OK")
             {
@@ -231,21 +228,18 @@ namespace CYREVIA.Finger.WSRConnection
             _Pt.Parameter.Sp_Code = pSpCode;
             _Pt.Parameter.Sp_Type = pSpType;            
             ReqTokenSyspar .WriteObject(stream, _Pt);
-            WebClient _Webclient = new System.Net.WebClient();
-            _Webclient.Headers["Content-type"] = "application/json";
-            _Webclient.Encoding = System.Text.Encoding.UTF8;
             byte[] _Buffer = UploadData(stream.ToArray(), "Security/Security.svc/GetSystemParameters");
-            MemoryStream streamHidden = new MemoryStream(_Buffer);
-            var _Fingers = (RequestSystemParameters)Req.ReadObject(streamHidden);
+            MemoryStream streamResponse = new MemoryStream(_Buffer);
+            var _Parameters = (RequestSystemParameters)Req.ReadObject(streamResponse);
 
-            if (_Fingers.Token.Status == "OK")
+            if (_Parameters.Token.Status == "OK")
             {
-                _Token.Token = _Fingers.Token.Token;
-                _Token.SessionID = _Fingers.Token.SessionID;
-                _Token.UserName = _Fingers.Token.Usr_login;
-                _Token.PasswWord = _Fingers.Token.Usr_Password;
-                _Token.US_ID = _Fingers.Token.US_ID;
-                return _Fingers;
+                _Token.Token = _Parameters.Token.Token;
+                _Token.SessionID = _Parameters.Token.SessionID;
+                _Token.UserName = _Parameters.Token.Usr_login;
+                _Token.PasswWord = _Parameters.Token.Usr_Password;
+                _Token.US_ID = _Parameters.Token.US_ID;
+                return _Parameters;
             }
             else
                 return _Result;
@@ -264,21 +258,18 @@ namespace CYREVIA.Finger.WSRConnection
             _Pt.SecurityRestItem.SO_OBJECTID = pSObject;
             _Pt.SecurityRestItem.SRD_ITEM = pSItem;
             ReqTokenSysSecRes.WriteObject(stream, _Pt);
-            WebClient _Webclient = new System.Net.WebClient();
-            _Webclient.Headers["Content-type"] = "application/json";
-            _Webclient.Encoding = System.Text.Encoding.UTF8;
             byte[] _Buffer = UploadData(stream.ToArray(), "Security/Security.svc/GetSecuriTyRestrict");
-            MemoryStream streamHidden = new MemoryStream(_Buffer);
-            var _Fingers = (RequestSecurityRest)Req.ReadObject(streamHidden);
+            MemoryStream streamResponse = new MemoryStream(_Buffer);
+            var _SecurityRest = (RequestSecurityRest)Req.ReadObject(streamResponse);
 
-            if (_Fingers.Token.Status == "OK")
+            if (_SecurityRest.Token.Status == "OK")
             {
-                _Token.Token = _Fingers.Token.Token;
-                _Token.SessionID = _Fingers.Token.SessionID;
-                _Token.UserName = _Fingers.Token.Usr_login;
-                _Token.PasswWord = _Fingers.Token.Usr_Password;
-                _Token.US_ID = _Fingers.Token.US_ID;
-                return _Fingers;
+                _Token.Token = _SecurityRest.Token.Token;
+                _Token.SessionID = _SecurityRest.Token.SessionID;
+                _Token.UserName = _SecurityRest.Token.Usr_login;
+                _Token.PasswWord = _SecurityRest.Token.Usr_Password;
+                _Token.US_ID = _SecurityRest.Token.US_ID;
+                return _SecurityRest;
             }
             else
                 return _Result;
@@ -292,14 +283,11 @@ namespace CYREVIA.Finger.WSRConnection
             MemoryStream stream = new MemoryStream();
             TokenAndUsr_ID _Pt = new TokenAndUsr_ID();
             _Pt.Token = _Token;
-            _Pt.USR_ID = Convert.ToInt32(pUser_id);
+            _Pt.USR_ID = pUser_id;
             ReqTokenUser.WriteObject(stream, _Pt);
-            WebClient _Webclient = new System.Net.WebClient();
-            _Webclient.Headers["Content-type"] = "application/json";
-            _Webclient.Encoding = System.Text.Encoding.UTF8;
             byte[] _Buffer = UploadData(stream.ToArray(), "FingerPrint/WsFingerPrint.svc/GetFingerAccuracyxUsr");
-            MemoryStream streamHidden = new MemoryStream(_Buffer);
-            var _FingerAccuracy = (RequestFingerPrintAccuracyxUsr)Req.ReadObject(streamHidden);
+            MemoryStream streamResponse = new MemoryStream(_Buffer);
+            var _FingerAccuracy = (RequestFingerPrintAccuracyxUsr)Req.ReadObject(streamResponse);
             if (_FingerAccuracy.Token.Status == "OK")
             {
                 _Token.Token = _FingerAccuracy.Token.Token;
@@ -334,15 +322,12 @@ namespace CYREVIA.Finger.WSRConnection
             MemoryStream stream = new MemoryStream();
             TokenAndUsr_ID_So_id _Pt = new TokenAndUsr_ID_So_id();
             _Pt.Token = _Token;
-            _Pt.USR_ID = Convert.ToInt32(pUser_id);
+            _Pt.USR_ID = pUser_id;
             _Pt.SO_ID = pObject_id;
             ReqTokenUser.WriteObject(stream, _Pt);
-            WebClient _Webclient = new System.Net.WebClient();
-            _Webclient.Headers["Content-type"] = "application/json";
-            _Webclient.Encoding = System.Text.Encoding.UTF8;
             byte[] _Buffer = UploadData(stream.ToArray(), "FingerPrint/WsFingerPrint.svc/GetFingerAccuracyToOperator");
-            MemoryStream streamHidden = new MemoryStream(_Buffer);
-            var _FingerAccuracy = (RequestFingerPrintAccuracyxUsr)Req.ReadObject(streamHidden);
+            MemoryStream streamResponse = new MemoryStream(_Buffer);
+            var _FingerAccuracy = (RequestFingerPrintAccuracyxUsr)Req.ReadObject(streamResponse);
             if (_FingerAccuracy.Token.Status == "OK")
             {
                 _Token.Token = _FingerAccuracy.Token.Token;
@@ -378,12 +363,9 @@ namespace CYREVIA.Finger.WSRConnection
             CardxAppStructsandToken _Pt = pToken;
             _Pt.Token = _Token;            
             ReqSaveCardsxAppsStructs.WriteObject(stream, _Pt);
-            WebClient _Webclient = new System.Net.WebClient();
-            _Webclient.Headers["Content-type"] = "application/json";
-            _Webclient.Encoding = System.Text.Encoding.UTF8;
             byte[] _Buffer = UploadData(stream.ToArray(), "Cards/WsCards.svc/SaveCardsxappstructs");
-            MemoryStream streamHidden = new MemoryStream(_Buffer);
-            var _Cardsxappstructs = (RequestCardsxappstructs)Req.ReadObject(streamHidden);
+            MemoryStream streamResponse = new MemoryStream(_Buffer);
+            var _Cardsxappstructs = (RequestCardsxappstructs)Req.ReadObject(streamResponse);
 
             if (_Cardsxappstructs.Token.Status == "OK")
             {
@@ -402,17 +384,14 @@ namespace CYREVIA.Finger.WSRConnection
         {
             RequestSavefinger _Result = new RequestSavefinger();
             DataContractJsonSerializer Req = new DataContractJsonSerializer(typeof(RequestSavefinger));
-            DataContractJsonSerializer ReqSaveCardsxAppsStructs = new DataContractJsonSerializer(typeof(SaveFingerAndToken));
+            DataContractJsonSerializer ReqSaveFinger = new DataContractJsonSerializer(typeof(SaveFingerAndToken));
             MemoryStream stream = new MemoryStream();
             SaveFingerAndToken _Pt = pToken;
             _Pt.Token = _Token;
-            ReqSaveCardsxAppsStructs.WriteObject(stream, _Pt);
-            WebClient _Webclient = new System.Net.WebClient();
-            _Webclient.Headers["Content-type"] = "application/json";
-            _Webclient.Encoding = System.Text.Encoding.UTF8;
+            ReqSaveFinger.WriteObject(stream, _Pt);
             byte[] _Buffer = UploadData(stream.ToArray(), "FingerPrint/WsFingerPrint.svc/SaveFingerCollect");
-            MemoryStream streamHidden = new MemoryStream(_Buffer);
-            var _ResultFinger = (RequestSavefinger)Req.ReadObject(streamHidden);
+            MemoryStream streamResponse = new MemoryStream(_Buffer);
+            var _ResultFinger = (RequestSavefinger)Req.ReadObject(streamResponse);
 
             if (_ResultFinger.Token.Status == "OK")
             {
@@ -439,12 +418,9 @@ namespace CYREVIA.Finger.WSRConnection
             _Pt.Token = _Token;
             MemoryStream stream = new MemoryStream();
             ReqExistApplication.WriteObject(stream, _Pt);
-            WebClient _Webclient = new System.Net.WebClient();
-            _Webclient.Headers["Content-type"] = "application/json";
-            _Webclient.Encoding = System.Text.Encoding.UTF8;            
             byte[] _Buffer = UploadData(stream.ToArray(), "Cards/WsCards.svc/ExistApplication");
-            MemoryStream streamHidden = new MemoryStream(_Buffer);
-            var _Response = (RequestCardApplicationId)Resp.ReadObject(streamHidden);
+            MemoryStream streamResponse = new MemoryStream(_Buffer);
+            var _Response = (RequestCardApplicationId)Resp.ReadObject(streamResponse);
             if (_Response.Token.Status == "OK")
             {
                 _Token.Token = _Response.Token.Token;
@@ -469,12 +445,9 @@ namespace CYREVIA.Finger.WSRConnection
                 DataContractJsonSerializer ReqToken = new DataContractJsonSerializer(typeof(TokenDefs));
                 MemoryStream stream = new MemoryStream();
                 ReqToken.WriteObject(stream, _Token);
-                WebClient _Webclient = new System.Net.WebClient();
-                _Webclient.Headers["Content-type"] = "application/json";
-                _Webclient.Encoding = System.Text.Encoding.UTF8;
                 byte[] _Buffer = UploadData(stream.ToArray(), "Documents/WsDocuments.svc/GetDocuments");
-                MemoryStream streamHidden = new MemoryStream(_Buffer);
-                var _Documents = (RequestDocumentsDefs)Req.ReadObject(streamHidden);
+                MemoryStream streamResponse = new MemoryStream(_Buffer);
+                var _Documents = (RequestDocumentsDefs)Req.ReadObject(streamResponse);
                 if (_Documents.token.Status == "OK")
                 {
                     _Token.Token = _Documents.token.Token;
@@ -504,12 +477,9 @@ namespace CYREVIA.Finger.WSRConnection
             RequestSecurityUserDt _RSUDT = pSecurityUser;
             _RSUDT.Token = _Token;
             ReqToken.WriteObject(stream, _RSUDT);
-            WebClient _Webclient = new System.Net.WebClient();
-            _Webclient.Headers["Content-type"] = "application/json";
-            _Webclient.Encoding = System.Text.Encoding.UTF8;
             byte[] _Buffer = UploadData(stream.ToArray(), "Security/Security.svc/GetSecurityUserDt");
-            MemoryStream streamHidden = new MemoryStream(_Buffer);
-            var _SecurityResultSDT = (ResponseSecurityUserDt)Req.ReadObject(streamHidden);
+            MemoryStream streamResponse = new MemoryStream(_Buffer);
+            var _SecurityResultSDT = (ResponseSecurityUserDt)Req.ReadObject(streamResponse);
             if (_SecurityResultSDT.Token.Status == "OK")
             {
                 _Token.Token = _SecurityResultSDT.Token.Token;
