@@ -221,11 +221,9 @@ namespace CYREVIA.Finger.FingerReader.DataObject
             IntPtr ptrPath = System.IntPtr.Zero;
             try
             {
-                String tmpPath = pTemplateFile;
-
                 // The native side takes a char*, so the path is copied into unmanaged memory as an
                 // ANSI string.
-                ptrPath = Marshal.StringToHGlobalAnsi(tmpPath);
+                ptrPath = Marshal.StringToHGlobalAnsi(pTemplateFile);
                
 
                 iRes = MCrd_LoadTemplateSettings(ptrPath);
@@ -249,8 +247,8 @@ namespace CYREVIA.Finger.FingerReader.DataObject
             byte[] pBioData, byte pFingerHand, byte pHand, byte pFlagAttributes, byte pBioType, byte pQtyFinger,
             byte pAccuracyGroup, byte pStatus, ushort pDataSize, ref byte[] pDynamicSectors)
         {
-            IntPtr ptrPtrBiodata = System.IntPtr.Zero;
-            TCrdBiometricData pPtrBiodata;
+            IntPtr ptrSectors = System.IntPtr.Zero;
+            TCrdBiometricData bioData;
             int iRes = -99999;
             try
             {
@@ -265,25 +263,25 @@ namespace CYREVIA.Finger.FingerReader.DataObject
                 // truncates to exactly 1024 bytes. For example, a 600-byte template becomes 600
                 // bytes plus 424 zeros, and DataSize carries the real length.
                 System.Array.Resize(ref pBioData, 1024);
-                pPtrBiodata = new TCrdBiometricData();
+                bioData = new TCrdBiometricData();
 
-                pPtrBiodata.BioType = pBioType;
-                pPtrBiodata.QtyFinger = pQtyFinger;
-                pPtrBiodata.HandFingers = ConvertToBitValue(pFingerHand);
-                pPtrBiodata.Hand = pHand;
-                pPtrBiodata.AccuracyGroup = pAccuracyGroup;
-                pPtrBiodata.Status = pStatus;
-                pPtrBiodata.DataSize = pDataSize;
-                pPtrBiodata.Data = pBioData;
+                bioData.BioType = pBioType;
+                bioData.QtyFinger = pQtyFinger;
+                bioData.HandFingers = ConvertToBitValue(pFingerHand);
+                bioData.Hand = pHand;
+                bioData.AccuracyGroup = pAccuracyGroup;
+                bioData.Status = pStatus;
+                bioData.DataSize = pDataSize;
+                bioData.Data = pBioData;
                 // Allocated at its declared SizeConst of 10 so the embedded-array length matches
                 // the layout.
-                pPtrBiodata.QualityHistogram = new byte[10];
+                bioData.QualityHistogram = new byte[10];
 
                 // With Pack = 1 this is 1054 bytes: 8 bytes of header fields, 1024 of Data, 1 for
                 // NFIQ, 10 for the histogram and 11 for the trailing date, counter and id fields.
                 var intLengthBioData = Marshal.SizeOf(typeof(TCrdBiometricData)); //get size of bioData
                 var ptrBiodata = Marshal.AllocHGlobal(intLengthBioData);
-                Marshal.StructureToPtr(pPtrBiodata, ptrBiodata, true);
+                Marshal.StructureToPtr(bioData, ptrBiodata, true);
 
 
                 unsafe
@@ -293,12 +291,12 @@ namespace CYREVIA.Finger.FingerReader.DataObject
                     // writes into it. The pointer is valid only inside this block.
                     fixed (byte* unsafePtrSectors = pDynamicSectors)
                     {
-                        ptrPtrBiodata = (IntPtr)unsafePtrSectors;
+                        ptrSectors = (IntPtr)unsafePtrSectors;
 
                         // The wrapper receives pAppId before pIssId, but the native signature
                         // expects the issuer id first, so the two are swapped here.
                         iRes = MCrd_UpdateFingerEx(pSerialNumber, pIssId, pAppId, pVersionBioDate, ptrBiodata,
-                            pFlagAttributes, ptrPtrBiodata);
+                            pFlagAttributes, ptrSectors);
                     }
                 }
                 Marshal.FreeHGlobal(ptrBiodata);
@@ -323,35 +321,34 @@ namespace CYREVIA.Finger.FingerReader.DataObject
             ref byte[] pBioData, ref byte pFingerHand, ref byte pHand, byte pFlagAttributes, byte pBioType,
             byte pQtyFinger, byte pAccuracyGroup, byte pStatus, ushort pDataSize)
         {
-            IntPtr ptrPtrBiodata = System.IntPtr.Zero;
-            TCrdBiometricData pPtrBiodata;
+            TCrdBiometricData bioData;
             int iRes = -99999;
             try
             {
-                pPtrBiodata = new TCrdBiometricData();
+                bioData = new TCrdBiometricData();
 
                 var intLengthBioData = Marshal.SizeOf(typeof(TCrdBiometricData)); //get size of bioData
                 var ptrBiodata = Marshal.AllocHGlobal(intLengthBioData);
-                Marshal.StructureToPtr(pPtrBiodata, ptrBiodata, true);
+                Marshal.StructureToPtr(bioData, ptrBiodata, true);
                 iRes = MCrd_ReadFinger(pSerialNumber, pIssId, pAppId, pVersionBioDate, ptrBiodata,
                 pFlagAttributes);
-                pPtrBiodata =
+                bioData =
                     (TCrdBiometricData) Marshal.PtrToStructure(ptrBiodata, typeof (TCrdBiometricData));
                 Marshal.FreeHGlobal(ptrBiodata);
 
-                pBioType = pPtrBiodata.BioType;
-                pQtyFinger = pPtrBiodata.QtyFinger;
+                pBioType = bioData.BioType;
+                pQtyFinger = bioData.QtyFinger;
                 // The stored bit mask is turned back into a finger index, for example 8 becomes 4.
                 // A mask with no bit or several bits set gives 0.
-                pFingerHand = ConvertToValueBit(pPtrBiodata.HandFingers);
-                pHand = pPtrBiodata.Hand;
-                pAccuracyGroup = pPtrBiodata.AccuracyGroup;
-                pStatus = pPtrBiodata.Status;
-                pDataSize = pPtrBiodata.DataSize;
-                pBioData = pPtrBiodata.Data;
+                pFingerHand = ConvertToValueBit(bioData.HandFingers);
+                pHand = bioData.Hand;
+                pAccuracyGroup = bioData.AccuracyGroup;
+                pStatus = bioData.Status;
+                pDataSize = bioData.DataSize;
+                pBioData = bioData.Data;
                 // Data always comes back as 1024 bytes and is cut to the length recorded on the
                 // card. For example, DataSize 600 keeps the first 600 bytes.
-                System.Array.Resize(ref pBioData, (int)pDataSize);
+                System.Array.Resize(ref pBioData, pDataSize);
 
 
             }
@@ -367,17 +364,17 @@ namespace CYREVIA.Finger.FingerReader.DataObject
         public static TMCrdDataCardSimple LoadCard(uint pSerialNumber, byte pTagType, byte pVersionDataCard)
         {
             var _mCrdDataCardSimple = new TMCrdDataCardSimple();
-            var ptrBiodata = (IntPtr)(0);
+            var ptrBiodata = IntPtr.Zero;
 
-            TMCrdDataCardSimple pmMCrdDataCardSimple = new TMCrdDataCardSimple();
+            TMCrdDataCardSimple dataCardSimple = new TMCrdDataCardSimple();
             try
             {
-                pmMCrdDataCardSimple = new TMCrdDataCardSimple();
+                dataCardSimple = new TMCrdDataCardSimple();
 
                 var intLengthBioData = Marshal.SizeOf(typeof(TMCrdDataCardSimple)); //get size of bioData
                 ptrBiodata = Marshal.AllocHGlobal(intLengthBioData);
 
-                Marshal.StructureToPtr(pmMCrdDataCardSimple , ptrBiodata, true);
+                Marshal.StructureToPtr(dataCardSimple , ptrBiodata, true);
                 int iRes;
                 unsafe
                 {
@@ -385,14 +382,14 @@ namespace CYREVIA.Finger.FingerReader.DataObject
 
                 }
 
-                pmMCrdDataCardSimple =
+                dataCardSimple =
                      (TMCrdDataCardSimple)Marshal.PtrToStructure(ptrBiodata,
                         typeof(TMCrdDataCardSimple));
                 Marshal.FreeHGlobal(ptrBiodata);
                 // A failed read has no card data to give, so the native code is thrown.
                 if (iRes != 0) throw new ExternalException("MCrd_ReadSimpleCard", iRes);
 
-              _mCrdDataCardSimple = pmMCrdDataCardSimple;
+              _mCrdDataCardSimple = dataCardSimple;
             }
             catch (Exception ex)
             {
@@ -414,19 +411,19 @@ namespace CYREVIA.Finger.FingerReader.DataObject
             switch (pFingerHand)
             {
                 case 1:
-                    b = Convert.ToByte(1);
+                    b = 1;
                     break;
                 case 2:
-                    b = Convert.ToByte(2);
+                    b = 2;
                     break;
                 case 3:
-                    b = Convert.ToByte(4);
+                    b = 4;
                     break;
                 case 4:
-                    b = Convert.ToByte(8);
+                    b = 8;
                     break;
                 case 5:
-                    b = Convert.ToByte(16);
+                    b = 16;
                     break;
       
             }
