@@ -29,7 +29,7 @@ namespace CYREVIA.Finger.FingerReader
         /// Enrolled template file. Init_Capture deletes it and ReadFinger_Capture recreates it only
         /// on success, so after a failed enroll the file does not exist.
         /// </summary>
-        private readonly string CONST_BinFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "finger.bin");
+        private readonly string CONST_BinPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "finger.bin");
         /// <summary>
         /// Size of the raw practice image at one byte per pixel: 148 * 214 = 31,672 bytes.
         /// </summary>
@@ -99,7 +99,7 @@ namespace CYREVIA.Finger.FingerReader
         private void ptbHands_Paint(object sender, PaintEventArgs e)
         {
             var CONST_RadioButton_Size = 30;
-            var yellowPenAlpha = new SolidBrush(Color.FromArgb(100, Color.Red));
+            var redBrushAlpha = new SolidBrush(Color.FromArgb(100, Color.Red));
             Graphics gr = e.Graphics;
             gr.SmoothingMode = SmoothingMode.AntiAlias;
             foreach (Control ctl in tbpCapture.Controls)
@@ -111,7 +111,7 @@ namespace CYREVIA.Finger.FingerReader
                     var radioTranslatedPoint = ptbHands.PointToClient(tbpCapture.PointToScreen(ctl.Location));
                     if (((RadioButton)ctl).Checked)
                     {
-                        gr.FillEllipse(yellowPenAlpha, radioTranslatedPoint.X,
+                        gr.FillEllipse(redBrushAlpha, radioTranslatedPoint.X,
                                       radioTranslatedPoint.Y,
                                       CONST_RadioButton_Size, CONST_RadioButton_Size);
                     }
@@ -125,7 +125,7 @@ namespace CYREVIA.Finger.FingerReader
                     }
                 }
             }
-            yellowPenAlpha.Dispose();
+            redBrushAlpha.Dispose();
         }
 
         private void ptbHands_MouseDown(object sender, MouseEventArgs e)
@@ -344,7 +344,7 @@ namespace CYREVIA.Finger.FingerReader
                 ControlsState_Capture(true);
                 // File.Delete does not throw when the file is absent, so the first capture needs
                 // no check.
-                File.Delete(CONST_BinFolder);
+                File.Delete(CONST_BinPath);
                 ResultReadFinger = false;
 
                 // Closes any earlier session so Connect always starts from a disconnected reader.
@@ -471,24 +471,22 @@ namespace CYREVIA.Finger.FingerReader
             ControlsState_Practice(false);
         }
 
-        delegate void InvokeMethod_WithoutParameter();
         /// <summary>
         /// Runs on the worker thread and blocks in EnrollUser until the enroll ends.
         /// </summary>
         private void ReadFinger_Capture()
         {
             FileStream file = null;
-            byte[] boby = null;
-            string Handler = ThermicCollector.EnrollUser(gFingerToCapture);
+            byte[] template = null;
+            string enrollResult = ThermicCollector.EnrollUser(gFingerToCapture);
 
-            if (!Handler.StartsWith("ERROR"))
+            if (!enrollResult.StartsWith("ERROR"))
             {
-                boby = new byte[192];
-                boby = ThermicCollector.ExtractTemplate(Handler);
+                template = ThermicCollector.ExtractTemplate(enrollResult);
                 // FileMode.Create truncates, so the file holds exactly the bytes returned by
                 // ExtractTemplate.
-                file = new FileStream(CONST_BinFolder, FileMode.Create);
-                file.Write(boby, 0, boby.Length);
+                file = new FileStream(CONST_BinPath, FileMode.Create);
+                file.Write(template, 0, template.Length);
 
                 file.Close();
                 ResultReadFinger = true;
@@ -499,13 +497,12 @@ namespace CYREVIA.Finger.FingerReader
             Invoke(new InvokeMethod_WithoutParameter(Stop_Capture));
         }
 
-        delegate void InvokeMethod(bool pSuccess);
         private void ReadFinger_Practice()
         {
             // GetImage writes the raw image to CONST_ImagePath. CreateImage reads it on the UI
             // thread. On failure CreateImage adds nothing, starts no further read and ends the run.
-            var Handler = ThermicCollector.GetImage(CONST_ImagePath);
-            if (!Handler.StartsWith("ERROR"))
+            var imageResult = ThermicCollector.GetImage(CONST_ImagePath);
+            if (!imageResult.StartsWith("ERROR"))
             {
                 Invoke(new InvokeMethod(CreateImage), true);
             }
