@@ -97,13 +97,13 @@ namespace CYREVIA.Finger.FingerReader
                 this.SecondFinger.ForeColor = Color.Blue;
                 this.SecondFinger.Refresh();
             }
-            this.Device.OpenDevice(255);
-            NITGEN.SDK.NBioBSP.NBioAPI.Type.HFIR cFIR;
-            this.Device.Capture(out cFIR, -1, this.DeviceOptions);
-            this.Device.CloseDevice(255);
+            this.Device.OpenDevice(NITGEN.SDK.NBioBSP.NBioAPI.Type.DEVICE_ID.AUTO);
+            NITGEN.SDK.NBioBSP.NBioAPI.Type.HFIR hFIR;
+            this.Device.Capture(out hFIR, -1, this.DeviceOptions);
+            this.Device.CloseDevice(NITGEN.SDK.NBioBSP.NBioAPI.Type.DEVICE_ID.AUTO);
             // A null handle means there was no reading. The slot stays null, so the next call
             // retries the same reading.
-            if (cFIR == null)
+            if (hFIR == null)
             {
                 this.Status.Text = "Falha na captura.";
                 if (this.CapturedFirs[0] == null)
@@ -123,7 +123,7 @@ namespace CYREVIA.Finger.FingerReader
                 NITGEN.SDK.NBioBSP.NBioAPI.Type.FIR cFir;
                 // Converts the handle into a FIR in standard format, which is what VerifyMatch and
                 // the export take.
-                this.Device.GetFIRFromHandle(cFIR, out cFir, NITGEN.SDK.NBioBSP.NBioAPI.Type.FIR_FORMAT.STANDARD);
+                this.Device.GetFIRFromHandle(hFIR, out cFir, NITGEN.SDK.NBioBSP.NBioAPI.Type.FIR_FORMAT.STANDARD);
                 if (this.CapturedFirs[0] == null)
                 {
                     this.FirstFinger.Text = "Capturada";
@@ -180,7 +180,7 @@ namespace CYREVIA.Finger.FingerReader
 
         public uint MyCaptureCallback(ref NITGEN.SDK.NBioBSP.NBioAPI.Type.WINDOW_CALLBACK_PARAM_0 cbParam0, IntPtr userParam)
         {
-            return 0;
+            return NITGEN.SDK.NBioBSP.NBioAPI.Error.NONE;
         }
 
         /// <summary>
@@ -190,7 +190,7 @@ namespace CYREVIA.Finger.FingerReader
         public uint MyFinishCallback(ref NITGEN.SDK.NBioBSP.NBioAPI.Type.WINDOW_CALLBACK_PARAM_1 cbParam1, IntPtr userParam)
         {
             this.Status.Text = cbParam1.Result.ToString();
-            if (cbParam1.Result == 0)
+            if (cbParam1.Result == NITGEN.SDK.NBioBSP.NBioAPI.Error.NONE)
             {
                 this.Status.Text = "Impressão capturada com sucesso.";
                 this.bLink.Enabled = false;
@@ -200,7 +200,7 @@ namespace CYREVIA.Finger.FingerReader
                 this.Status.Text = "Falha na captura";
                 this.bLink.Enabled = false;
             }
-            return 0;
+            return NITGEN.SDK.NBioBSP.NBioAPI.Error.NONE;
         }
 
         /// <summary>

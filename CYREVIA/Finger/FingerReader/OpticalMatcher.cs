@@ -86,13 +86,13 @@ namespace CYREVIA.Finger.FingerReader
             this.ImageFinger.Refresh();
             this.bLink.Enabled = true;
 
-            this.Device.OpenDevice(255);
-            NITGEN.SDK.NBioBSP.NBioAPI.Type.HFIR cFIR;
-            this.Device.Capture(out cFIR, -1, this.DeviceOptions);
-            this.Device.CloseDevice(255);
+            this.Device.OpenDevice(NITGEN.SDK.NBioBSP.NBioAPI.Type.DEVICE_ID.AUTO);
+            NITGEN.SDK.NBioBSP.NBioAPI.Type.HFIR hFIR;
+            this.Device.Capture(out hFIR, -1, this.DeviceOptions);
+            this.Device.CloseDevice(NITGEN.SDK.NBioBSP.NBioAPI.Type.DEVICE_ID.AUTO);
             // On a failed capture, the finger label, FingerOK and CapturedFirs keep their previous
             // values.
-            if (cFIR == null)
+            if (hFIR == null)
             {
                 this.lblStatus.Text = "Falha na captura.";
             }
@@ -104,7 +104,7 @@ namespace CYREVIA.Finger.FingerReader
                 NITGEN.SDK.NBioBSP.NBioAPI.Export export = new NITGEN.SDK.NBioBSP.NBioAPI.Export(this.Device);
                 // The out argument writes straight into CapturedFirs, which FingersMatch reads
                 // next.
-                this.Device.GetFIRFromHandle(cFIR, out this.CapturedFirs, NITGEN.SDK.NBioBSP.NBioAPI.Type.FIR_FORMAT.STANDARD);
+                this.Device.GetFIRFromHandle(hFIR, out this.CapturedFirs, NITGEN.SDK.NBioBSP.NBioAPI.Type.FIR_FORMAT.STANDARD);
                 if (this.FingersMatch)
                 {
                     this.lblResult.Text = "Digitais combinam.";
@@ -160,7 +160,7 @@ namespace CYREVIA.Finger.FingerReader
 
         public uint MyCaptureCallback(ref NITGEN.SDK.NBioBSP.NBioAPI.Type.WINDOW_CALLBACK_PARAM_0 cbParam0, IntPtr userParam)
         {
-            return 0;
+            return NITGEN.SDK.NBioBSP.NBioAPI.Error.NONE;
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace CYREVIA.Finger.FingerReader
         public uint MyFinishCallback(ref NITGEN.SDK.NBioBSP.NBioAPI.Type.WINDOW_CALLBACK_PARAM_1 cbParam1, IntPtr userParam)
         {
             this.lblStatus.Text = cbParam1.Result.ToString();
-            if (cbParam1.Result == 0)
+            if (cbParam1.Result == NITGEN.SDK.NBioBSP.NBioAPI.Error.NONE)
             {
                 this.lblStatus.Text = "Impressão capturada com sucesso.";
                 this.bLink.Enabled = false;
@@ -180,7 +180,7 @@ namespace CYREVIA.Finger.FingerReader
                 this.lblStatus.Text = "Falha na captura";
                 this.bLink.Enabled = false;
             }
-            return 0;
+            return NITGEN.SDK.NBioBSP.NBioAPI.Error.NONE;
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ public class FingerMatcher : System.Windows.Forms.UserControl , iFingerReader,iF
 					// Needs Device, which exists only after Load; setting this earlier throws here
 					// and ends in the message boxes below.
 					NITGEN.SDK.NBioBSP.NBioAPI.Export exp = new NITGEN.SDK.NBioBSP.NBioAPI.Export(Device);
-					exp.FDxToNBioBSP(inbase64,(NITGEN.SDK.NBioBSP.NBioAPI.Type.MINCONV_DATA_TYPE)6, NITGEN.SDK.NBioBSP.NBioAPI.Type.FIR_PURPOSE.VERIFY, out hFIR) ;
+					exp.FDxToNBioBSP(inbase64,NITGEN.SDK.NBioBSP.NBioAPI.Type.MINCONV_DATA_TYPE.INCITS_378, NITGEN.SDK.NBioBSP.NBioAPI.Type.FIR_PURPOSE.VERIFY, out hFIR) ;
 					Device.GetFIRFromHandle(hFIR, out gBase_Value_ToCompare, NITGEN.SDK.NBioBSP.NBioAPI.Type.FIR_FORMAT.STANDARD);
 
 				}catch (Exception ex){
@@ -176,9 +176,9 @@ public class FingerMatcher : System.Windows.Forms.UserControl , iFingerReader,iF
 				Device = new NITGEN.SDK.NBioBSP.NBioAPI();
 				DeviceOptions = new NITGEN.SDK.NBioBSP.NBioAPI.Type.WINDOW_OPTION();
 				//--------------------------------------------------------------
-				short[] NumOfDevice = null;
+				short[] devices = null;
 				uint pCount;
-				Device.EnumerateDevice(out pCount, out NumOfDevice);
+				Device.EnumerateDevice(out pCount, out devices);
 				//--------------------------------------------------------------
 				if(pCount == 0 ) {
 					pictbox.Enabled = false;
@@ -230,7 +230,7 @@ public class FingerMatcher : System.Windows.Forms.UserControl , iFingerReader,iF
 			DeviceOptions.FingerWnd	=  (uint) pictbox.Handle.ToInt32();
 			
 			// 모니터 화면에 디스플레이될 손가락 이미지의 표현 방식 지정
-			DeviceOptions.WindowStyle = 1u ;
+			DeviceOptions.WindowStyle = (uint)NITGEN.SDK.NBioBSP.NBioAPI.Type.WINDOW_STYLE.INVISIBLE ;
 			// 캡처 진행 상황을 알려주는 콜백(callback) 함수 초기화
 			DeviceOptions.CaptureCallBackInfo = new NITGEN.SDK.NBioBSP.NBioAPI.Type.CALLBACK_INFO_0() ;
 			DeviceOptions.CaptureCallBackInfo.CallBackFunction = new NITGEN.SDK.NBioBSP.NBioAPI.Type.WINDOW_CALLBACK_0( MyCaptureCallback )  ;		
@@ -281,7 +281,7 @@ public class FingerMatcher : System.Windows.Forms.UserControl , iFingerReader,iF
 					lblResult.Text = "Digitais combinam.";
 					lblResult.ForeColor = System.Drawing.Color.Green;
 					NITGEN.SDK.NBioBSP.NBioAPI.Export.EXPORT_DATA expData;
-					exp.NBioBSPToFDx(CapturedFirs, out expData, (NITGEN.SDK.NBioBSP.NBioAPI.Type.MINCONV_DATA_TYPE)6);
+					exp.NBioBSPToFDx(CapturedFirs, out expData, NITGEN.SDK.NBioBSP.NBioAPI.Type.MINCONV_DATA_TYPE.INCITS_378);
 					gResult = expData.FingerData[0].Template[0].Data;
 				}else{
 					// On a mismatch the capture is cleared, so Valor returns an empty string.
