@@ -234,7 +234,7 @@ namespace galnerix.Fingerprint
 					throw new FingerException(rc);
 				}
 
-				return (float)compressionLevel;
+				return compressionLevel;
 			}
 			set
 			{
@@ -827,7 +827,7 @@ namespace galnerix.Fingerprint
 		/// <returns></returns>
 		internal double GetContrast()
 		{
-			return (double)GreyscaleImage.GetVariance(this.Pixels, this.Pixels.Length);
+			return GreyscaleImage.GetVariance(this.Pixels, this.Pixels.Length);
 		}
 
 		/// <summary>
@@ -896,8 +896,9 @@ namespace galnerix.Fingerprint
 			// A null buffer with size 0 asks only for the required size, which comes back in
 			// uiDataSize.
 			int rc = id3FingerImage_ToBuffer(_handle, (int)format, data, ref uiDataSize);
-			// -13 is the expected reply to the size query; any other code, 0 included, is thrown.
-			if (rc == -13)
+			// InsufficientBuffer is the expected reply to the size query; any other code, 0 included,
+			// is thrown.
+			if (rc == (int)FingerError.InsufficientBuffer)
 			{
 				data = new byte[uiDataSize];
 				// The second call fills the buffer; uiDataSize is passed back in as its capacity.
@@ -960,7 +961,7 @@ namespace galnerix.Fingerprint
 			// Unlock before touching the palette; the bitmap data pointer is invalid after this.
 			bitmap.UnlockBits(bmpData);
 			
-			SetGrayscalePalette((Bitmap)bitmap);
+			SetGrayscalePalette(bitmap);
 
 			return bitmap;
 		}

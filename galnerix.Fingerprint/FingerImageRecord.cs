@@ -355,9 +355,9 @@ public class FingerImageRecord : IDisposable, ICloneable {
         // First call: a null buffer and size 0 ask the native side for the needed size, which it
         // writes back into dataSize.
         int res = FingerImageRecord.id3FingerImageRecord_ToBuffer(this._handle, (int)format, data, ref dataSize);
-        // Only -13 leads to the second call. Any other result from the sizing call is thrown as a
-        // FingerException.
-        if (res == -13) { // not enough buffer size, GALNERIX_ERROR_IMAGE_BUFFER_OVERFLOW
+        // Only InsufficientBuffer leads to the second call. Any other result from the sizing call
+        // is thrown as a FingerException.
+        if (res == (int)FingerError.InsufficientBuffer) { // not enough buffer size, GALNERIX_ERROR_IMAGE_BUFFER_OVERFLOW
 			// The buffer is sized exactly to the byte count reported by the first call.
 			data = new byte[dataSize];
 			res = FingerImageRecord.id3FingerImageRecord_ToBuffer(this._handle, (int)format, data, ref dataSize);

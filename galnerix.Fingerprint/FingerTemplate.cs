@@ -452,11 +452,12 @@ namespace galnerix.Fingerprint {
 			 byte[] data = null;
 			 UInt32 dataSize = 0; 
 			 UpdateScannerInfo();
-			 // Two-pass export. The first call gets no buffer and a size of 0, and only a -13
-			 // result goes on. dataSize then gives the byte count: 512, for example, yields a
-			 // 512-byte array that the second call fills. Any other first result throws.
+			 // Two-pass export. The first call gets no buffer and a size of 0, and only an
+			 // InsufficientBuffer result goes on. dataSize then gives the byte count: 512, for
+			 // example, yields a 512-byte array that the second call fills. Any other first result
+			 // throws.
 			 int _Result = id3FingerTemplate_ToBuffer(_handle, (int)format, data, ref dataSize);
-			 if (_Result == -13) {
+			 if (_Result == (int)FingerError.InsufficientBuffer) {
 				 data = new byte[dataSize];
 				 _Result = id3FingerTemplate_ToBuffer(_handle, (int)format, data, ref dataSize);
 				 if (_Result != 0) throw new FingerException(_Result);
@@ -478,7 +479,7 @@ namespace galnerix.Fingerprint {
 			// Same two-pass size query as ToBuffer. maxMinutiae goes to both calls, so the second
 			// call works with the size the first one reported.
 			int _Result = id3FingerTemplate_ToIso19794CompactCard(_handle, maxMinutiae, data, ref dataSize);
-			if (_Result == -13) {
+			if (_Result == (int)FingerError.InsufficientBuffer) {
 				data = new byte[dataSize];
 				_Result = id3FingerTemplate_ToIso19794CompactCard(_handle, maxMinutiae, data, ref dataSize);
 				if (_Result != 0) throw new FingerException(_Result);

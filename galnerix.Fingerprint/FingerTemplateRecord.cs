@@ -292,12 +292,12 @@ public class FingerTemplateRecord : IDisposable, ICloneable {
         // writes back into dataSize.
         int res = FingerTemplateRecord.id3FingerTemplateRecord_ToBuffer(this._hFMR, (int)format, data, ref dataSize);
         
-        // Only -13 leads to the second call. Any other result from the sizing call is thrown as a
-        // FingerException.
-        if (res == -13) { // not enough buffer size, GALNERIX_ERROR_FMD_BUFFER_OVERFLOW
+        // Only InsufficientBuffer leads to the second call. Any other result from the sizing call
+        // is thrown as a FingerException.
+        if (res == (int)FingerError.InsufficientBuffer) { // not enough buffer size, GALNERIX_ERROR_FMD_BUFFER_OVERFLOW
             // The buffer is sized exactly to the byte count reported by the first call.
             data = new byte[dataSize];
-            res = FingerTemplateRecord.id3FingerTemplateRecord_ToBuffer(this._hFMR, (byte)format, data, ref dataSize);
+            res = FingerTemplateRecord.id3FingerTemplateRecord_ToBuffer(this._hFMR, (int)format, data, ref dataSize);
             if(res != 0) {
                 throw new FingerException( res );
             }

@@ -368,7 +368,7 @@ namespace galnerix.Fingerprint
                             // not matter. The sum is an int of at most 765 and the division
                             // truncates, for example (255+255+254)/3 = 254.
                             int p = (i / Bmp.Width) * sourceImage.Stride + (i % Bmp.Width) * 3;
-                            bitmapData[i] = (byte)(((int)(data[p] + data[p + 1] + data[p + 2])) / 3);
+                            bitmapData[i] = (byte)((data[p] + data[p + 1] + data[p + 2]) / 3);
                         }
                         converted = true;
                         break;
@@ -377,7 +377,7 @@ namespace galnerix.Fingerprint
                         System.Runtime.InteropServices.Marshal.Copy(sourceImage.Scan0, data, 0, data.Length);
                         for (int i = 0; i < bitmapData.Length; i++)
                         {
-                            bitmapData[i] = (byte)(((int)(data[i * 4] + data[i * 4 + 1] + data[i * 4 + 2])) / 3);
+                            bitmapData[i] = (byte)((data[i * 4] + data[i * 4 + 1] + data[i * 4 + 2]) / 3);
                         }
                         converted = true;
                         break;
@@ -389,7 +389,7 @@ namespace galnerix.Fingerprint
                         {
                             // Only the first three bytes of each pixel are averaged.
                             bitmapData[i] = (byte)(  //skip the alpha byte but grab the rest and average
-                                ((int)(data[i*4] + data[i*4+1] + data[i*4+2]))/3);
+                                (data[i*4] + data[i*4+1] + data[i*4+2])/3);
                         }
                         converted = true;
                         break;
