@@ -44,8 +44,7 @@ namespace CYREVIA.Finger.Collector
                 UserDefine User = new UserDefine();
                 User.Name = (txtName.Text).ToUpper();
                 List<Userlist> List = Program.gConnectionWSR.GetUserList(User);
-                DataTable dt = new DataTable();
-                dt = Converts.ConvertTo<Userlist>(List);
+                DataTable dt = Converts.ConvertTo<Userlist>(List);
                 if (dt.Rows.Count > 0)
                     btnTreinarFinger.Enabled = true;
                 else
@@ -62,8 +61,7 @@ namespace CYREVIA.Finger.Collector
                     UserDefine User = new UserDefine();
                     User.Id = Convert.ToInt32(txtName.Text);
                     List<Userlist> List = Program.gConnectionWSR.GetUserList(User);
-                    DataTable dt = new DataTable();
-                    dt = Converts.ConvertTo<Userlist>(List);
+                    DataTable dt = Converts.ConvertTo<Userlist>(List);
                     if (dt.Rows.Count > 0)
                         btnTreinarFinger.Enabled = true;
                     else
@@ -89,17 +87,17 @@ namespace CYREVIA.Finger.Collector
         private void CadastrarFinger()
         {
 
-            using (var idQuery = new FrmSave())
+            using (var frmSave = new FrmSave())
             {
-                idQuery.SetUserName(dgrData.SelectedRows[0].Cells[1].Value.ToString(), Convert.ToDecimal(dgrData.SelectedRows[0].Cells[0].Value));
-                idQuery.ShowDialog(this);
+                frmSave.SetUserName(dgrData.SelectedRows[0].Cells[1].Value.ToString(), Convert.ToDecimal(dgrData.SelectedRows[0].Cells[0].Value));
+                frmSave.ShowDialog(this);
 
-                if (idQuery.CapturedData != null)
+                if (frmSave.CapturedData != null)
                 {
 
-                    SaveData(idQuery.CapturedData, idQuery.CapturedFinger, idQuery.CapturedHand);
+                    SaveData(frmSave.CapturedData, frmSave.CapturedFinger, frmSave.CapturedHand);
                 }
-                idQuery.Dispose();
+                frmSave.Dispose();
             }
         }
 
@@ -115,13 +113,13 @@ namespace CYREVIA.Finger.Collector
 
         #region "DataBase"
 
-        private void SaveData(byte[] p, int p_2, string p_3)
+        private void SaveData(byte[] pFingerprint, int pFinger, string pHand)
         {
             SaveFingerAndToken _Finger = new SaveFingerAndToken();
             _Finger.USR_ID = UserID;
-            _Finger.USRF_ID = p_2;
-            _Finger.USRFP_HAND = p_3;
-            _Finger.USRFP_FINGERPRINT = p;
+            _Finger.USRF_ID = pFinger;
+            _Finger.USRFP_HAND = pHand;
+            _Finger.USRFP_FINGERPRINT = pFingerprint;
             Program.gConnectionWSR.SaveData(_Finger);
             dgrData_SelectionChanged(null, null);
         }
@@ -140,11 +138,11 @@ namespace CYREVIA.Finger.Collector
         private void btnReadFinger_Click(object sender, EventArgs e)
         {
 
-            using (var idQuery = new FrmSave())
+            using (var frmSave = new FrmSave())
             {
-                idQuery.SetUserName(dgrData.SelectedRows[0].Cells[1].Value.ToString(), Convert.ToDecimal(dgrData.SelectedRows[0].Cells[0].Value));
-                idQuery.ShowDialog(this);
-                idQuery.Dispose();
+                frmSave.SetUserName(dgrData.SelectedRows[0].Cells[1].Value.ToString(), Convert.ToDecimal(dgrData.SelectedRows[0].Cells[0].Value));
+                frmSave.ShowDialog(this);
+                frmSave.Dispose();
             }
         }
 
@@ -195,7 +193,7 @@ namespace CYREVIA.Finger.Collector
             btnWriteFinger.Enabled = false;
             UserID = Convert.ToInt32(dgrData[0, dgrData.CurrentRow.Index].Value);
             RequestFingers Request = Program.gConnectionWSR.GetFingerPrint(UserID);
-            DataTable dt = Converts.ConvertTo<Fingers>((IList<Fingers>)Request.FingerList);
+            DataTable dt = Converts.ConvertTo<Fingers>(Request.FingerList);
 
             if (dt.Rows.Count == 0)
             {
