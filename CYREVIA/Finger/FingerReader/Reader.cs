@@ -516,7 +516,7 @@ namespace CYREVIA.Finger.FingerReader
         {
             if (pSuccess)
             {
-                PictureBox bmpFingerPrint;
+                PictureBox ptbFingerPrint;
 
                 FileStream theImage = new FileStream(CONST_ImagePath, FileMode.Open);
                 // One byte per pixel, row after row, with no padding between rows.
@@ -567,7 +567,7 @@ namespace CYREVIA.Finger.FingerReader
                 newImageResult.Dispose();
                 imgAttributes.Dispose();
 
-                bmpFingerPrint = new PictureBox
+                ptbFingerPrint = new PictureBox
                 {
                     Size = CONST_LowResImageSize,
                     Image = tempBmp
@@ -578,7 +578,7 @@ namespace CYREVIA.Finger.FingerReader
                 {
                     tlpFingers.RowStyles.Add(new RowStyle(SizeType.Percent, 100));
                 }
-                tlpFingers.Controls.Add(bmpFingerPrint);
+                tlpFingers.Controls.Add(ptbFingerPrint);
                 tlpFingers.Refresh();
                 // Keeps the newest image in view as rows accumulate.
                 pnlBackground.VerticalScroll.Value = pnlBackground.VerticalScroll.Maximum;
