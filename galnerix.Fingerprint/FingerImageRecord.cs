@@ -214,10 +214,9 @@ public class FingerImageRecord : IDisposable, ICloneable {
         }
         
         // The range check above keeps the value within Byte, so this cast does not wrap.
-        Byte _index = (Byte)index;
         IntPtr _hImage = IntPtr.Zero;
         
-        int res = FingerImageRecord.id3FingerImageRecord_GetImage(this._handle, _index, ref _hImage);
+        int res = FingerImageRecord.id3FingerImageRecord_GetImage(this._handle, index, ref _hImage);
         if(res != 0) {
             throw new FingerException(res);
         }
